@@ -30,3 +30,39 @@ namespace Stetic {
 		}
 	}
 }
+
+namespace Stetic {
+	
+	/// <summary>
+	/// A GTK 2 Bin gives its child no size of its own: Attach passes the Bin's size requests and
+	/// allocation on to the child.
+	/// </summary>
+	internal class BinContainer {
+		
+		private Gtk.Widget child;
+		
+		public static BinContainer Attach(Gtk.Bin bin) {
+			BinContainer container = new BinContainer();
+			bin.SizeRequested += new Gtk.SizeRequestedHandler(container.OnSizeRequested);
+			bin.SizeAllocated += new Gtk.SizeAllocatedHandler(container.OnSizeAllocated);
+			bin.Added += new Gtk.AddedHandler(container.OnAdded);
+			return container;
+		}
+		
+		private void OnSizeRequested(object sender, Gtk.SizeRequestedArgs args) {
+			if ((this.child != null)) {
+				args.Requisition = this.child.SizeRequest();
+			}
+		}
+		
+		private void OnSizeAllocated(object sender, Gtk.SizeAllocatedArgs args) {
+			if ((this.child != null)) {
+				this.child.Allocation = args.Allocation;
+			}
+		}
+		
+		private void OnAdded(object sender, Gtk.AddedArgs args) {
+			this.child = args.Widget;
+		}
+	}
+}

@@ -13,7 +13,6 @@ using Settings = ValteLio.Properties.Settings;
 using VelvoLiaLibs;
 using VelvoLiaLibs.Classes;
 using VelvoLiaLibs.Enums;
-using VelvoLiaLibs.Interfaces;
 
 namespace ValteLio
 {
@@ -41,7 +40,6 @@ namespace ValteLio
 					if (Settings.Default.URL_TEMPLATE=="" || Settings.Default.DEFAULT_TEMP_FOLDER=="" || Settings.Default.DEFAULT_TEMPLATES_FOLDER=="") {
 						Settings.Default.Reset ();
 					}
-					Settings.Default.Reset();
 					Settings.Default.CURRENT_VERSION = "1.0.1.0";
 				
 				checkCurrentOS ();

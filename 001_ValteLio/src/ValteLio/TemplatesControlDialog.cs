@@ -443,8 +443,8 @@ namespace ValteLio
         {
             try
             {
-                string fullBase = Path.GetFullPath(baseFolder);
-                string fullPath = Path.GetFullPath(path);
+                string fullBase = System.IO.Path.GetFullPath(baseFolder);
+                string fullPath = System.IO.Path.GetFullPath(path);
                 return fullPath.Length > fullBase.Length &&
                        fullPath.StartsWith(fullBase, StringComparison.Ordinal);
             }

@@ -12,6 +12,7 @@ using System.Threading;
 using System.Web.Script.Serialization;
 using System.Collections.Specialized;
 using System.Collections;
+using Object = System.Object;
 
 namespace ValteLio.Controls
 {

@@ -539,7 +539,7 @@ namespace ValteLio.Controls
                     else
                         ValteLio.Properties.Settings.Default.USER_REMEMBERME = false;
 
-                    if (GlobalVars.OpertatingSystem != OpertatingSystems.OSX)
+                    if (GlobalVars.OpertatingSystem != VelvoLiaLibs.Enums.OperatingSystem.MAC)
                         ValteLio.Properties.Settings.Default.Upgrade();
 
                     ValteLio.Properties.Settings.Default.Save();
