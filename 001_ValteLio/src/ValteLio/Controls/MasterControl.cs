@@ -1,17 +1,22 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web.Script.Serialization;
+using CitationEngine.CitationGenerator;
 using Gtk;
 using ValteLio.Classes;
 using VelvoLiaLibs.Classes;
 using VelvoLiaLibs.Entities;
+using VelvoLiaLibs.Enums;
 using VelvoLiaLibs.Tools;
 
 namespace ValteLio.Controls
@@ -32,6 +37,7 @@ namespace ValteLio.Controls
 		public DelegateSwitchView delegateSwitchView;
 		public DelegateSaveDimensionSettings delegateSaveDimensionSettings;
 		public DelegateInvokeCitingUI delegateInvokeCitingUI;
+		public DelegateInsertCitation delegateInsertCitation;
 
 		public bool bIsWindowVisible = true;
 		public bool bIsInitialized = false;
@@ -57,6 +63,9 @@ namespace ValteLio.Controls
 
 		private TcpListener tcpListener;
 		private Thread listenThread;
+		// The plug-in waiting for an inserted citation.
+		private TcpClient currentTcpClient;
+		private NetworkStream currentNetWorkStream;
 
 		public MasterControl ()
 		{
@@ -71,6 +80,7 @@ namespace ValteLio.Controls
 			treeItems.Selection.Changed += new EventHandler (treeItems_SelectionChanged);
 
 			delegateInvokeCitingUI = new DelegateInvokeCitingUI (handlerInvokeCitingUI);
+			delegateInsertCitation = new DelegateInsertCitation (handlerInsertCitation);
 			initializeTCPServer ();
 		}
 
@@ -90,10 +100,10 @@ namespace ValteLio.Controls
 			this.toolBox = new Gtk.HBox ();
 			this.toolBox.Name = "toolBox";
 			this.toolBox.Spacing = 6;
-			this.btnTemplates = newButton ("btnTemplates", "Select Template", "Icon_TypeThesis");
-			this.btnSwitchView = newButton ("btnSwitchView", "Switch view", "Icon_UIHorizontal");
-			this.btnReload = newButton ("btnReload", "Reload", "Icon_Reload");
-			this.btnLogout = newButton ("btnLogout", "Logout", "Icon_Logout");
+			this.btnTemplates = newButton ("btnTemplates", "Select Template");
+			this.btnSwitchView = newButton ("btnSwitchView", "Switch view");
+			this.btnReload = newButton ("btnReload", "Reload");
+			this.btnLogout = newButton ("btnLogout", "Logout");
 			this.verticalBox.PackStart (this.toolBox, false, false, 0);
 
 			this.lblStatus = new Gtk.Label ();
@@ -122,7 +132,9 @@ namespace ValteLio.Controls
 
 			this.splitter = new Gtk.VPaned ();
 			this.splitter.Name = "splitter";
-			this.splitter.Pack1 (this.scrolledItems, true, false);
+			// The preview takes what the window gains, so the position set before the splitter is
+			// first allocated stays where it was put.
+			this.splitter.Pack1 (this.scrolledItems, false, false);
 			this.splitter.Pack2 (this.previewControl, true, false);
 			this.verticalBox.PackStart (this.splitter, true, true, 0);
 
@@ -133,11 +145,10 @@ namespace ValteLio.Controls
 			this.Hide ();
 		}
 
-		private Gtk.Button newButton (string name, string label, string icon)
+		private Gtk.Button newButton (string name, string label)
 		{
 			Gtk.Button button = new Gtk.Button (label);
 			button.Name = name;
-			button.Image = new Gtk.Image (Gdk.Pixbuf.LoadFromResource (icon));
 			button.FocusOnClick = false;
 			this.toolBox.PackStart (button, false, false, 0);
 			return button;
@@ -146,7 +157,7 @@ namespace ValteLio.Controls
 		private static Gtk.TreeViewColumn newColumn (string title, int column, bool expand)
 		{
 			Gtk.CellRendererText cell = new Gtk.CellRendererText ();
-			cell.Ellipsize = Pango.EllipsizeMode.End;
+			cell.Ellipsize = expand ? Pango.EllipsizeMode.End : Pango.EllipsizeMode.None;
 			Gtk.TreeViewColumn treeColumn = new Gtk.TreeViewColumn (title, cell, "text", column);
 			treeColumn.Expand = expand;
 			treeColumn.Resizable = true;
@@ -277,7 +288,7 @@ namespace ValteLio.Controls
 			newSplitter.Name = "splitter";
 			splitter.Remove (scrolledItems);
 			splitter.Remove (previewControl);
-			newSplitter.Pack1 (scrolledItems, true, false);
+			newSplitter.Pack1 (scrolledItems, false, false);
 			newSplitter.Pack2 (previewControl, true, false);
 			verticalBox.Remove (splitter);
 			splitter.Destroy ();
@@ -382,17 +393,197 @@ namespace ValteLio.Controls
 			switch (command.Operation) {
 			case Operations.BringVelvoLiaDesktopToFront:
 				invokeWindowDelegate (client, stream, delegateShowWindow);
-				break;
+				return;
 			case Operations.ToogleVelvoLiaDesktopWindow:
 				invokeWindowDelegate (client, stream, delegateToogleWindow);
-				break;
+				return;
 			case Operations.HideVelvoLiaDesktopWindow:
 				invokeWindowDelegate (client, stream, delegateHideWindow);
+				return;
+			case Operations.ShowWarning:
+				showAlert (client, stream, "CitationTool", Convert.ToString (command.Arguments));
+				return;
+			case Operations.NoMicrosoftWordInstalled:
+				showAlert (client, stream, "CitationTool", "CitationTool cannot find Microsoft Word installed in your computer.");
+				return;
+			case Operations.InsertCitation:
+			case Operations.ChangeStyle:
+			case Operations.ListReferences:
+			case Operations.RefreshCitation:
 				break;
 			default:
 				respond (client, stream, "Error", "Unknown command");
-				break;
+				return;
 			}
+
+			User user = currentUser;
+			if (user == null) {
+				respond (client, stream, "Error", "Please log in to CitationTool first");
+				return;
+			}
+			try {
+				switch (command.Operation) {
+				case Operations.InsertCitation:
+					insertCitation (client, stream);
+					break;
+				case Operations.ChangeStyle:
+					changeStyle (client, stream, user);
+					break;
+				case Operations.ListReferences:
+					listReferences (client, stream, user, (IEnumerable)command.Arguments);
+					break;
+				case Operations.RefreshCitation:
+					refreshCitation (client, stream, user, (IEnumerable)command.Arguments);
+					break;
+				}
+			} catch (Exception ex) {
+				respond (client, stream, "Error", ex.Message);
+			}
+		}
+
+		//============================================================================================
+		// Citing commands
+		//--------------------------------------------------------------------------------------------
+		private void insertCitation (TcpClient client, NetworkStream stream)
+		{
+			Application.Invoke (delegate {
+				List<Dictionary<string, string>> selected = new List<Dictionary<string, string>> ();
+				foreach (ItemMasterRow item in getSelectedItems ()) {
+					Dictionary<string, string> info = new Dictionary<string, string> ();
+					info ["ItemID"] = item.ItemID.ToString ();
+					info ["Title"] = item.Title;
+					selected.Add (info);
+				}
+				if (selected.Count == 0) {
+					respond (client, stream, "Error", "No items selected");
+					return;
+				}
+				currentTcpClient = client;
+				currentNetWorkStream = stream;
+				delegateInsertCitation (selected, false);
+			});
+		}
+
+		/// <summary>
+		/// Answers the waiting plug-in with the in-text citation of the items in the current style,
+		/// unless bNoResponse is set. In close-after-inserting mode the window then hides.
+		/// </summary>
+		private void handlerInsertCitation (List<Dictionary<string, string>> items, bool bNoResponse)
+		{
+			TcpClient client = currentTcpClient;
+			NetworkStream stream = currentNetWorkStream;
+			User user = currentUser;
+			List<object> itemIDs = items.ConvertAll (item => (object)item ["ItemID"]);
+			BackgroundWorker bgFormat = new BackgroundWorker ();
+			bgFormat.DoWork += delegate {
+				try {
+					ReferenceCitationItem rci = formatCitations (user, new List<object> { itemIDs }, false);
+					if (!bNoResponse) {
+						Dictionary<string, object> reply = new Dictionary<string, object> ();
+						reply ["Citation"] = string.Concat (rci.TextCitations [0].FormatString);
+						reply ["ItemIDs"] = itemIDs.ConvertAll (id => Convert.ToInt32 (id));
+						respond (client, stream, reply);
+					}
+					if (bAutoClose && delegateHideWindow != null)
+						Application.Invoke (delegate { delegateHideWindow (); });
+				} catch (Exception ex) {
+					respond (client, stream, "Error", ex.Message);
+				}
+			};
+			bgFormat.RunWorkerAsync ();
+		}
+
+		private void changeStyle (TcpClient client, NetworkStream stream, User user)
+		{
+			Application.Invoke (delegate {
+				CitationStyleControl styleControl = new CitationStyleControl (user);
+				styleControl.delegateFormClosed = delegate (Dictionary<string, string> style, CitationEngine.Classes.StyleInformation styleInfo, bool cancel) {
+					if (cancel) {
+						respond (client, stream, "Result", "Cancelled");
+						return;
+					}
+					// The chosen style goes to the end, where it is the current one and the dialog
+					// lists it first under Recently Used Styles.
+					ListDictionary lastUsed = readLastUsedStyles ();
+					lastUsed.Remove (styleInfo.StyleName);
+					lastUsed.Add (styleInfo.StyleName, styleInfo.UserID);
+					Properties.Settings.Default.LAST_USED_CITATIONSTYLES = new JavaScriptSerializer ().Serialize (lastUsed);
+					Properties.Settings.Default.Save ();
+					respond (client, stream, "Style", styleInfo.StyleName);
+				};
+			});
+		}
+
+		private void listReferences (TcpClient client, NetworkStream stream, User user, IEnumerable itemIDs)
+		{
+			ReferenceCitationItem rci = formatCitations (user, new List<object> { itemIDs }, true);
+			respond (client, stream, "References", rci.FormatString);
+		}
+
+		/// <summary>
+		/// Formats every citation of the document, each a list of item IDs, and the reference list
+		/// again, while RefreshingWindow shows.
+		/// </summary>
+		private void refreshCitation (TcpClient client, NetworkStream stream, User user, IEnumerable citations)
+		{
+			RefreshingWindow refreshingWindow = null;
+			Application.Invoke (delegate {
+				refreshingWindow = new RefreshingWindow ();
+			});
+			try {
+				ReferenceCitationItem rci = formatCitations (user, new List<object> (citations.Cast<object> ()), true);
+				Dictionary<string, object> reply = new Dictionary<string, object> ();
+				reply ["Citations"] = rci.TextCitations.ConvertAll (block => string.Concat (block.FormatString));
+				reply ["References"] = rci.FormatString;
+				respond (client, stream, reply);
+			} finally {
+				Application.Invoke (delegate {
+					if (refreshingWindow != null)
+						refreshingWindow.Destroy ();
+				});
+			}
+		}
+
+		/// <summary>
+		/// One block a citation, each a list of item IDs of the user's items, formatted as plain text
+		/// in the current style: the last entry of LAST_USED_CITATIONSTYLES.
+		/// </summary>
+		private ReferenceCitationItem formatCitations (User user, List<object> citations, bool bGenerateReferenceList)
+		{
+			string styleName = null;
+			int ownerID = -1;
+			foreach (DictionaryEntry entry in readLastUsedStyles ()) {
+				styleName = entry.Key.ToString ();
+				ownerID = Convert.ToInt32 (entry.Value);
+			}
+			CitationStyle style = new JavaScriptSerializer ().Deserialize<CitationStyle> (user.LoadStyle (ownerID == -1 ? StyleOwner.OFFICIAL : StyleOwner.USER, styleName));
+
+			ReferenceCitationItem rci = new ReferenceCitationItem ();
+			int index = 0;
+			foreach (object citation in citations) {
+				TextCitationItem block = rci.AddBlock ();
+				foreach (object itemID in (IEnumerable)citation) {
+					ItemMasterRow item = listItems.Find (row => row.ItemID == Convert.ToInt32 (itemID));
+					if (item == null)
+						throw new ArgumentException ("Unknown item ID: " + itemID);
+					block.AddItem (item, "", index++, "");
+				}
+			}
+			style.GenerateCitation (rci, bGenerateReferenceList, true);
+			return rci;
+		}
+
+		private static ListDictionary readLastUsedStyles ()
+		{
+			return new JavaScriptSerializer ().Deserialize<ListDictionary> (Properties.Settings.Default.LAST_USED_CITATIONSTYLES);
+		}
+
+		private void showAlert (TcpClient client, NetworkStream stream, string title, string message)
+		{
+			Application.Invoke (delegate {
+				new AlertDialog (title, message).ShowAll ();
+				respond (client, stream, "Result", "OK");
+			});
 		}
 
 		private void invokeWindowDelegate (TcpClient client, NetworkStream stream, Delegate windowDelegate)
@@ -404,14 +595,19 @@ namespace ValteLio.Controls
 			});
 		}
 
-		/// <summary>
-		/// Answers with the JSON object {key: value} and closes the connection.
-		/// </summary>
 		private void respond (TcpClient client, NetworkStream stream, string key, object value)
 		{
+			Dictionary<string, object> reply = new Dictionary<string, object> ();
+			reply [key] = value;
+			respond (client, stream, reply);
+		}
+
+		/// <summary>
+		/// Answers with the reply as a JSON object and closes the connection.
+		/// </summary>
+		private void respond (TcpClient client, NetworkStream stream, Dictionary<string, object> reply)
+		{
 			try {
-				Dictionary<string, object> reply = new Dictionary<string, object> ();
-				reply [key] = value;
 				byte[] bytes = Encoding.UTF8.GetBytes (new JavaScriptSerializer ().Serialize (reply));
 				stream.Write (bytes, 0, bytes.Length);
 				stream.Flush ();
