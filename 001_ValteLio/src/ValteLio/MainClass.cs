@@ -198,8 +198,6 @@ namespace ValteLio
 				// The item's Active state has already flipped when Activated fires, so it holds
 				// the new value.
 				Settings.Default.DEFAULT_IS_AUTOCLOSE = itm.Active;
-				if (GlobalVars.OpertatingSystem != VelvoLiaLibs.Enums.OperatingSystem.WINDOWS)
-					Settings.Default.Upgrade ();
 				
 				Settings.Default.Save ();
 			} catch {

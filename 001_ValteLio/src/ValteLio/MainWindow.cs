@@ -375,9 +375,6 @@ namespace ValteLio
 
 				if(isUsingMasterControl) masterControl.SaveSettings (iWidth, iHeight);
 
-				if (GlobalVars.OpertatingSystem != OperatingSystem.WINDOWS) {
-					Properties.Settings.Default.Upgrade();
-				}
 				Properties.Settings.Default.Save();
 
 			}

@@ -462,7 +462,9 @@ namespace ValteLio
             {
                 Gtk.Application.Invoke(delegate
                 {
-                    System.Diagnostics.Process.Start(strLocalPhysicalPath);
+                    BackgroundWorker bgOpenDoc = new BackgroundWorker();
+                    bgOpenDoc.DoWork += new DoWorkEventHandler(bgOpenDoc_DoWork);
+                    bgOpenDoc.RunWorkerAsync(strLocalPhysicalPath);
                     bDownloadingFile = false;
                  
                 }

@@ -204,8 +204,9 @@ namespace ValteLio.Controls
 
 		private void showItems (List<ItemMasterRow> items)
 		{
-			listItems = items;
+			// Clearing the store changes the selection, which still reads the old list.
 			itemStore.Clear ();
+			listItems = items;
 			for (int i = 0; i < items.Count; i++) {
 				Match year = Regex.Match (items [i].PubYear + " " + items [i].PubDate, @"\d{4}");
 				itemStore.AppendValues (i, items [i].Title, CommonTools.GetAuthorsString (items [i].Authors, true), year.Value);

@@ -1,0 +1,117 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using BradeDorPluginDLL;
+using Settings = ValteLio.Properties.Settings;
+
+namespace ValteLio.Tests
+{
+	/// <summary>
+	/// Drives the app's GTK# windows in the test process: runs the main loop's pending work,
+	/// reaches private members the way a user's clicks would, and sends plug-in commands.
+	/// </summary>
+	public static class Gui
+	{
+		private static bool initialized;
+
+		public static readonly Type MainClass = typeof(MainWindow).Assembly.GetType ("ValteLio.MainClass");
+
+		/// <summary>Starts GTK and the settings as MainClass.Main does, pointed at the stand-in.</summary>
+		public static void Start (StandIn standIn)
+		{
+			if (!initialized) {
+				Gtk.Application.Init ();
+				Call (MainClass, "checkCurrentOS");
+				initialized = true;
+			}
+			Settings settings = Settings.Default;
+			settings.Reset ();
+			settings.CURRENT_VERSION = "1.0.1.0";
+			settings.URL_ROOTSERVER = standIn.Url;
+			settings.URL_PROVIDER = standIn.Url + "provider/";
+			settings.URL_TEMPLATE = standIn.Url + "templates/";
+			settings.URL_VERSION_CHECK = settings.URL_MAC_VERSION_CHECK = standIn.Url + "version.xml";
+		}
+
+		public static void Stop ()
+		{
+			foreach (Gtk.Window window in Gtk.Window.ListToplevels ())
+				window.Destroy ();
+			Run (200);
+		}
+
+		/// <summary>Runs the main loop until the condition holds; fails after the timeout.</summary>
+		public static void Until (Func<bool> condition, int timeoutMs = 15000)
+		{
+			Stopwatch watch = Stopwatch.StartNew ();
+			while (!condition ()) {
+				if (watch.ElapsedMilliseconds > timeoutMs)
+					throw new TimeoutException ("The condition did not come true in time.");
+				while (Gtk.Application.EventsPending ())
+					Gtk.Application.RunIteration (false);
+				Thread.Sleep (10);
+			}
+		}
+
+		public static void Run (int ms)
+		{
+			Stopwatch watch = Stopwatch.StartNew ();
+			Until (() => watch.ElapsedMilliseconds >= ms, ms + 1000);
+		}
+
+		/// <summary>Sends a command as a plug-in does, through BradeDorPlugin.Connect.</summary>
+		public static string Send (string command)
+		{
+			return Sending (command) ();
+		}
+
+		/// <summary>Sends a command and returns a call that waits for the reply.</summary>
+		public static Func<string> Sending (string command)
+		{
+			Task<string> reply = Task.Run (() => new BradeDorPlugin ().Connect (command));
+			return () => {
+				Until (() => reply.IsCompleted);
+				return reply.Result;
+			};
+		}
+
+		public static T Get<T> (object target, string name)
+		{
+			return (T)target.GetType ().GetField (name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue (target);
+		}
+
+		public static T GetStatic<T> (Type type, string name)
+		{
+			return (T)type.GetField (name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).GetValue (null);
+		}
+
+		public static object Call (object target, string name, params object[] args)
+		{
+			Type type = target as Type ?? target.GetType ();
+			MethodInfo method = type.GetMethods (BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+				.First (m => m.Name == name && m.GetParameters ().Length == args.Length);
+			return method.Invoke (target is Type ? null : target, args);
+		}
+
+		public static T Window<T> () where T : Gtk.Window
+		{
+			return Gtk.Window.ListToplevels ().OfType<T> ().LastOrDefault (window => window.Visible);
+		}
+
+		public static T Find<T> (Gtk.Widget root, Func<T, bool> match) where T : Gtk.Widget
+		{
+			if (root is T && match ((T)root))
+				return (T)root;
+			Gtk.Container container = root as Gtk.Container;
+			if (container == null)
+				return null;
+			foreach (Gtk.Widget child in container.AllChildren)
+				if (Find (child, match) != null)
+					return Find (child, match);
+			return null;
+		}
+	}
+}
