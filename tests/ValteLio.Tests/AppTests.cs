@@ -10,14 +10,14 @@ using Settings = ValteLio.Properties.Settings;
 namespace ValteLio.Tests
 {
 	/// <summary>
-	/// The app's jobs, each on a MainWindow built as MainClass builds it, under a display.
+	/// A MainWindow built as MainClass builds it, under a display, for each test.
 	/// </summary>
-	public class AppTests : IClassFixture<StandIn>, IDisposable
+	public abstract class AppTestBase : IClassFixture<StandIn>, IDisposable
 	{
 		protected readonly StandIn standIn;
 		protected readonly MainWindow window;
 
-		public AppTests (StandIn standIn)
+		protected AppTestBase (StandIn standIn)
 		{
 			this.standIn = standIn;
 			Gui.Start (standIn);
@@ -57,6 +57,20 @@ namespace ValteLio.Tests
 			selection.UnselectAll ();
 			foreach (int row in rows)
 				selection.SelectPath (new TreePath (row.ToString ()));
+		}
+
+		protected void MainClassWindow ()
+		{
+			Gui.MainClass.GetField ("window", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue (null, window);
+		}
+
+	}
+
+	/// <summary>The app's jobs.</summary>
+	public class AppTests : AppTestBase
+	{
+		public AppTests (StandIn standIn) : base (standIn)
+		{
 		}
 
 		[Fact]
@@ -174,11 +188,6 @@ namespace ValteLio.Tests
 			Gui.Send ("{\"command\":\"HideVelvoLiaDesktopWindow\",\"args\":\"\"}");
 			Assert.False (window.Visible);
 			Assert.Equal ("{\"Error\":\"Unknown command\"}", Gui.Send ("not a command"));
-		}
-
-		protected void MainClassWindow ()
-		{
-			Gui.MainClass.GetField ("window", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue (null, window);
 		}
 
 		[Fact]

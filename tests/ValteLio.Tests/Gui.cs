@@ -50,9 +50,10 @@ namespace ValteLio.Tests
 			while (!condition ()) {
 				if (watch.ElapsedMilliseconds > timeoutMs)
 					throw new TimeoutException ("The condition did not come true in time.");
-				while (Gtk.Application.EventsPending ())
+				if (Gtk.Application.EventsPending ())
 					Gtk.Application.RunIteration (false);
-				Thread.Sleep (10);
+				else
+					Thread.Sleep (10);
 			}
 		}
 
@@ -65,17 +66,15 @@ namespace ValteLio.Tests
 		/// <summary>Sends a command as a plug-in does, through BradeDorPlugin.Connect.</summary>
 		public static string Send (string command)
 		{
-			return Sending (command) ();
+			Task<string> reply = Sending (command);
+			Until (() => reply.IsCompleted);
+			return reply.Result;
 		}
 
-		/// <summary>Sends a command and returns a call that waits for the reply.</summary>
-		public static Func<string> Sending (string command)
+		/// <summary>Sends a command on another thread, so that the main loop can run meanwhile.</summary>
+		public static Task<string> Sending (string command)
 		{
-			Task<string> reply = Task.Run (() => new BradeDorPlugin ().Connect (command));
-			return () => {
-				Until (() => reply.IsCompleted);
-				return reply.Result;
-			};
+			return Task.Run (() => new BradeDorPlugin ().Connect (command));
 		}
 
 		public static T Get<T> (object target, string name)
