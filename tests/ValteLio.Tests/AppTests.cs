@@ -97,8 +97,8 @@ namespace ValteLio.Tests
 		{
 			login (email, password);
 			Label status = Gui.Get<Label> (loginControl, "lblStatus");
-			Gui.Until (() => status.Text == message);
-			Assert.True (Gui.Get<Button> (loginControl, "btnLogin").Sensitive);
+			Button button = Gui.Get<Button> (loginControl, "btnLogin");
+			Gui.Until (() => status.Text == message && button.Sensitive);
 			Assert.False (masterControl.Visible);
 		}
 
@@ -178,16 +178,29 @@ namespace ValteLio.Tests
 			Assert.False (window.Visible);
 			Assert.Equal (500, Settings.Default.LAST_WIDTH_HOR);
 
+			// A window shown again before its hiding is seen counts as iconified: let it settle.
+			Gui.Run (300);
 			Gui.Call (Gui.MainClass, "trayIcon_Activated", null, EventArgs.Empty);
 			Assert.True (window.Visible);
+			Gui.Run (300);
 			Assert.Equal ("{\"Result\":\"OK\"}", Gui.Send ("{\"command\":\"ToogleVelvoLiaDesktopWindow\",\"args\":\"\"}"));
 			Assert.False (window.Visible);
+			Gui.Run (300);
 			Gui.Send ("{\"command\":\"ToogleVelvoLiaDesktopWindow\",\"args\":\"\"}");
 			Assert.True (window.Visible);
 			loginAndLoad ();
 			Gui.Send ("{\"command\":\"HideVelvoLiaDesktopWindow\",\"args\":\"\"}");
 			Assert.False (window.Visible);
 			Assert.Equal ("{\"Error\":\"Unknown command\"}", Gui.Send ("not a command"));
+
+			window.KillComm ();
+			window.Destroy ();
+			MainWindow next = new MainWindow ();
+			try {
+				Gui.Until (() => next.Allocation.Width == 500 && next.Allocation.Height == 880);
+			} finally {
+				next.KillComm ();
+			}
 		}
 
 		[Fact]

@@ -171,7 +171,7 @@ namespace ValteLio.Tests
 			search.Text = "no such style";
 			Gui.Run (1500);
 			// Headings always stay; no style is left under them.
-			Assert.Empty (rows (tree.Model, 3).Where (name => !string.IsNullOrEmpty (name)));
+			Assert.DoesNotContain (rows (tree.Model, 3), name => !string.IsNullOrEmpty (name));
 			Gui.Get<Button> (dialog, "buttonCancel").Click ();
 			Assert.Equal ("{\"Result\":\"Cancelled\"}", answer (reply));
 		}

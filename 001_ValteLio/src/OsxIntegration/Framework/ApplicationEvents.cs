@@ -2,6 +2,7 @@
 // Nothing raises them here; MainWindow subscribes to them, and the native layouts use the structs.
 using System;
 using System.Runtime.InteropServices;
+#pragma warning disable 67
 
 namespace OsxIntegration.Framework
 {
