@@ -28,12 +28,16 @@ namespace ValteLio.Tests
 				initialized = true;
 			}
 			Settings settings = Settings.Default;
-			settings.Reset ();
-			settings.CURRENT_VERSION = "1.0.1.0";
-			settings.URL_ROOTSERVER = standIn.Url;
-			settings.URL_PROVIDER = standIn.Url + "provider/";
-			settings.URL_TEMPLATE = standIn.Url + "templates/";
-			settings.URL_VERSION_CHECK = settings.URL_MAC_VERSION_CHECK = standIn.Url + "version.xml";
+			// Mono's synchronized getter takes this lock and its setter doesn't: holding it keeps
+			// an earlier test's worker thread from reading while the values are refilled.
+			lock (settings) {
+				settings.Reset ();
+				settings.CURRENT_VERSION = "1.0.1.0";
+				settings.URL_ROOTSERVER = standIn.Url;
+				settings.URL_PROVIDER = standIn.Url + "provider/";
+				settings.URL_TEMPLATE = standIn.Url + "templates/";
+				settings.URL_VERSION_CHECK = settings.URL_MAC_VERSION_CHECK = standIn.Url + "version.xml";
+			}
 		}
 
 		public static void Stop ()
