@@ -111,9 +111,11 @@ namespace ValteLio.Tests
 			Gtk.Container container = root as Gtk.Container;
 			if (container == null)
 				return null;
-			foreach (Gtk.Widget child in container.AllChildren)
-				if (Find (child, match) != null)
-					return Find (child, match);
+			foreach (Gtk.Widget child in container.AllChildren) {
+				T found = Find (child, match);
+				if (found != null)
+					return found;
+			}
 			return null;
 		}
 	}
