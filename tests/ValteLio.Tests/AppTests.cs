@@ -111,14 +111,19 @@ namespace ValteLio.Tests
 		}
 
 		[Fact]
-		public void RememberMeLogsInByItselfAtTheNextStart ()
+		public void RememberMeOnANewMachineKeepsTheSettingsAndLogsInByItselfAtTheNextStart ()
 		{
 			login ("reader@example.com", "secret123", true);
-			Gui.Until (() => masterControl.Visible);
-			Assert.Equal ("reader@example.com", Settings.Default.LAST_LOGIN_EMAIL);
+			Gui.Until (() => masterControl.Visible && itemCount == 4);
+			Assert.Contains ("Okafor", Gui.Send ("{\"command\":\"ListReferences\",\"args\":[1001]}"));
 			window.KillComm ();
 			window.Destroy ();
 
+			// The next start reads the saved settings again, through MainClass's steps.
+			Settings.Default.Reload ();
+			Gui.Call (Gui.MainClass, "startSettings");
+			Assert.True (Settings.Default.USER_REMEMBERME);
+			Assert.Equal ("reader@example.com", Settings.Default.LAST_LOGIN_EMAIL);
 			MainWindow next = new MainWindow ();
 			try {
 				MasterControl nextMaster = Gui.Get<MasterControl> (next, "masterControl");

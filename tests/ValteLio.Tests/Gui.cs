@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -19,10 +20,18 @@ namespace ValteLio.Tests
 
 		public static readonly Type MainClass = typeof(MainWindow).Assembly.GetType ("ValteLio.MainClass");
 
-		/// <summary>Starts GTK and the settings as MainClass.Main does, pointed at the stand-in.</summary>
+		/// <summary>The folder of the app's saved settings in the test process.</summary>
+		private static readonly string settingsHome = Path.Combine (Path.GetTempPath (), "valtelio-settings-" + Guid.NewGuid ().ToString ("N"));
+
+		/// <summary>
+		/// Starts GTK, and the settings from none saved through MainClass's own steps, as on a new
+		/// user's machine; then points them at the stand-in.
+		/// </summary>
 		public static void Start (StandIn standIn)
 		{
 			if (!initialized) {
+				// Mono takes the settings' folder from here when they are first read.
+				Environment.SetEnvironmentVariable ("XDG_DATA_HOME", settingsHome);
 				Gtk.Application.Init ();
 				Call (MainClass, "checkCurrentOS");
 				initialized = true;
@@ -31,8 +40,10 @@ namespace ValteLio.Tests
 			// Mono's synchronized getter takes this lock and its setter doesn't: holding it keeps
 			// an earlier test's worker thread from reading while the values are refilled.
 			lock (settings) {
-				settings.Reset ();
-				settings.CURRENT_VERSION = "1.0.1.0";
+				if (Directory.Exists (settingsHome))
+					Directory.Delete (settingsHome, true);
+				settings.Reload ();
+				Call (MainClass, "startSettings");
 				settings.URL_ROOTSERVER = standIn.Url;
 				settings.URL_PROVIDER = standIn.Url + "provider/";
 				settings.URL_TEMPLATE = standIn.Url + "templates/";

@@ -32,15 +32,7 @@ namespace ValteLio
 			if (isAnotherBradeDorRunning ()) {
 				Gtk.Application.Quit ();
 			} else {
-					// Blank server or provider URLs restore all settings to their defaults.
-					if (Settings.Default.URL_ROOTSERVER=="" || Settings.Default.URL_PROVIDER=="") {
-						Settings.Default.Reset ();
-					}
-				
-					if (Settings.Default.URL_TEMPLATE=="" || Settings.Default.DEFAULT_TEMP_FOLDER=="" || Settings.Default.DEFAULT_TEMPLATES_FOLDER=="") {
-						Settings.Default.Reset ();
-					}
-					Settings.Default.CURRENT_VERSION = "1.0.1.0";
+				startSettings ();
 				
 				checkCurrentOS ();
 			 
@@ -56,6 +48,24 @@ namespace ValteLio
 			}
 		}
 		
+		static void startSettings ()
+		{
+			// Blank server or provider URLs restore all settings to their defaults.
+			if (Settings.Default.URL_ROOTSERVER=="" || Settings.Default.URL_PROVIDER=="") {
+				Settings.Default.Reset ();
+			}
+
+			if (Settings.Default.URL_TEMPLATE=="" || Settings.Default.DEFAULT_TEMP_FOLDER=="" || Settings.Default.DEFAULT_TEMPLATES_FOLDER=="") {
+				Settings.Default.Reset ();
+			}
+			// Mono saves a value that still stands at its default as blank and reads it back
+			// so: each value is set, so that the first save keeps them all.
+			foreach (System.Configuration.SettingsPropertyValue value in Settings.Default.PropertyValues) {
+				value.PropertyValue = value.PropertyValue;
+			}
+			Settings.Default.CURRENT_VERSION = "1.0.1.0";
+		}
+
 		static bool isAnotherBradeDorRunning ()
 		{
 			bool r = false;
