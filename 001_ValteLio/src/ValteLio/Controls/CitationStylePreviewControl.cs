@@ -183,36 +183,39 @@ namespace ValteLio.Controls
 
 		private void bgLoadStyle_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) 
 		{
-			try {
-				// If a newer load has requested cancellation, the preview is not built.
-				if(this.bgLoadStyle.CancellationPending)
-					return;
+			// BackgroundWorker runs this on a pool thread here: the preview is built on the GTK thread.
+			Gtk.Application.Invoke(delegate {
+				try {
+					// If a newer load has requested cancellation, the preview is not built.
+					if(this.bgLoadStyle.CancellationPending)
+						return;
 
-				// These three blocks fill the {0}, {1} and {2} placeholders, in order. The indexes
-				// need at least eight sample items (0 to 7). If the sample list failed to load,
-				// this throws and the catch below leaves the preview showing "( Loading ... )".
-				rci = new CitationEngine.CitationGenerator.ReferenceCitationItem ();
-				CitationEngine.CitationGenerator.TextCitationItem tciTemp = rci.AddBlock ();
-				tciTemp.AddItem (listItems [6], "", 0, "");
-				tciTemp.AddItem (listItems [1], "", 1, "");
-				tciTemp.AddItem (listItems [2], "", 2, "");
+					// These three blocks fill the {0}, {1} and {2} placeholders, in order. The indexes
+					// need at least eight sample items (0 to 7). If the sample list failed to load,
+					// this throws and the catch below leaves the preview showing "( Loading ... )".
+					rci = new CitationEngine.CitationGenerator.ReferenceCitationItem ();
+					CitationEngine.CitationGenerator.TextCitationItem tciTemp = rci.AddBlock ();
+					tciTemp.AddItem (listItems [6], "", 0, "");
+					tciTemp.AddItem (listItems [1], "", 1, "");
+					tciTemp.AddItem (listItems [2], "", 2, "");
 
-				tciTemp = rci.AddBlock ();
-				tciTemp.AddItem (listItems [0], "", 3, "");
-				tciTemp.AddItem (listItems [3], "", 4, "");
-				tciTemp.AddItem (listItems [4], "", 5, "");
+					tciTemp = rci.AddBlock ();
+					tciTemp.AddItem (listItems [0], "", 3, "");
+					tciTemp.AddItem (listItems [3], "", 4, "");
+					tciTemp.AddItem (listItems [4], "", 5, "");
 
-				tciTemp = rci.AddBlock ();
-				tciTemp.AddItem (listItems [0], "", 6, "");
-				tciTemp.AddItem (listItems [1], "", 7, "");
-				tciTemp.AddItem (listItems [2], "", 8, "");
-				tciTemp.AddItem (listItems [5], "", 9, "");
-				tciTemp.AddItem (listItems [6], "", 10, "");
-				tciTemp.AddItem (listItems [7], "", 11, "");
+					tciTemp = rci.AddBlock ();
+					tciTemp.AddItem (listItems [0], "", 6, "");
+					tciTemp.AddItem (listItems [1], "", 7, "");
+					tciTemp.AddItem (listItems [2], "", 8, "");
+					tciTemp.AddItem (listItems [5], "", 9, "");
+					tciTemp.AddItem (listItems [6], "", 10, "");
+					tciTemp.AddItem (listItems [7], "", 11, "");
 
-				this.preparePreview (false);
-				
-			} catch {}				
+					this.preparePreview (false);
+					
+				} catch {}				
+			});
 		}
 		
 		private bool checkStyleAccess(string strStyleName)

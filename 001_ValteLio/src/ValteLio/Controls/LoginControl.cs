@@ -522,37 +522,40 @@ namespace ValteLio.Controls
 		}
         private void bgWorkerLogin_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            try{
-                bool bAuthenticated = false;
-                if (loginResult != null && loginResult.ContainsKey("Result"))
-                    bAuthenticated = (loginResult["Result"] == "1");
-                
-                if (bAuthenticated)
-                {
-                    if (chkRememberMe.Active)
+            // BackgroundWorker runs this on a pool thread here: the form is read and changed on the GTK thread.
+            Application.Invoke(delegate {
+                try{
+                    bool bAuthenticated = false;
+                    if (loginResult != null && loginResult.ContainsKey("Result"))
+                        bAuthenticated = (loginResult["Result"] == "1");
+                    
+                    if (bAuthenticated)
                     {
-                        ValteLio.Properties.Settings.Default.USER_REMEMBERME = true;
-                        ValteLio.Properties.Settings.Default.LAST_LOGIN_EMAIL = inputEmail.Text;
-                        ValteLio.Properties.Settings.Default.USER_AUTHENTICATION = loginResult["Authentication"];
-                        ValteLio.Properties.Settings.Default.SERVER_ADDRESS = loginResult["ServerAddress"];
+                        if (chkRememberMe.Active)
+                        {
+                            ValteLio.Properties.Settings.Default.USER_REMEMBERME = true;
+                            ValteLio.Properties.Settings.Default.LAST_LOGIN_EMAIL = inputEmail.Text;
+                            ValteLio.Properties.Settings.Default.USER_AUTHENTICATION = loginResult["Authentication"];
+                            ValteLio.Properties.Settings.Default.SERVER_ADDRESS = loginResult["ServerAddress"];
+                        }
+                        else
+                            ValteLio.Properties.Settings.Default.USER_REMEMBERME = false;
+
+                        if (GlobalVars.OpertatingSystem != VelvoLiaLibs.Enums.OperatingSystem.MAC)
+                            ValteLio.Properties.Settings.Default.Upgrade();
+
+                        ValteLio.Properties.Settings.Default.Save();
+                        LoginSucceedCreateUserEvent(loginResult);
                     }
                     else
-                        ValteLio.Properties.Settings.Default.USER_REMEMBERME = false;
-
-                    if (GlobalVars.OpertatingSystem != VelvoLiaLibs.Enums.OperatingSystem.MAC)
-                        ValteLio.Properties.Settings.Default.Upgrade();
-
-                    ValteLio.Properties.Settings.Default.Save();
-                    LoginSucceedCreateUserEvent(loginResult);
+                    {
+                        loginError("Invalid Email / Password");
+                        inputPassword.GrabFocus();
+                    }
+                }catch(Exception ex){
+                    Console.WriteLine(ex.ToString());
                 }
-                else
-                {
-                    loginError("Invalid Email / Password");
-		            inputPassword.GrabFocus();
-                }
-            }catch(Exception ex){
-                Console.WriteLine(ex.ToString());
-            }
+            });
         }
 
         //--------------------------------------------------------------------------------------------
@@ -578,19 +581,22 @@ namespace ValteLio.Controls
 
         private void bgWorkerLoginAuth_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            try{
-                bool bAuthenticated = false;
-                if (loginResult != null && loginResult.ContainsKey("Result"))
-                    bAuthenticated = loginResult["Result"] == "1";
-                
-                if (bAuthenticated)
-                    LoginSucceedCreateUserEvent(loginResult);
-                else
-                    loginError("Invalid Email / Password");
-            }
-            catch{
+            // BackgroundWorker runs this on a pool thread here: the form is changed on the GTK thread.
+            Application.Invoke(delegate {
+                try{
+                    bool bAuthenticated = false;
+                    if (loginResult != null && loginResult.ContainsKey("Result"))
+                        bAuthenticated = loginResult["Result"] == "1";
+                    
+                    if (bAuthenticated)
+                        LoginSucceedCreateUserEvent(loginResult);
+                    else
+                        loginError("Invalid Email / Password");
+                }
+                catch{
 
-            }
+                }
+            });
         }
         //--------------------------------------------------------------------------------------------
         protected void btn3rdParty_Click (object sender, EventArgs e)
