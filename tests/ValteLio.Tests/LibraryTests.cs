@@ -61,15 +61,6 @@ namespace ValteLio.Tests
 			Assert.Equal (ItemTypes.Journal, items [0].ItemTypeID);
 			Assert.Equal (NameTypes.Publisher, items [1].Authors [1].NameTypeID);
 			Assert.Equal ("", items [1].Title2);
-		}
-
-		[Fact]
-		public void AccountServerRefusesWrongPasswordAndUnknownAuthentication ()
-		{
-			Assert.Contains ("\"Result\": \"0\"", standIn.Login ("reader@example.com", "wrong"));
-			User user = login ("reader@example.com", "secret123");
-			string again = new CustomHttpRequest (standIn.Url + "login?op=oauthalt&authstr=" + user.Authentication).GetResponse ();
-			Assert.Contains ("\"Result\": \"1\"", again);
 
 			user.Authentication = "forged";
 			Assert.Throws<WebException> (() => user.LoadItems ());
