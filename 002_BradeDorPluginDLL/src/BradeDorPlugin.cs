@@ -50,7 +50,7 @@ namespace BradeDorPluginDLL {
 				byte[] F;
 				byte[] ret_ptr;
 
-				TcpClient client;
+				TcpClient client = null;
 
 				StringBuilder sb;
 
@@ -61,8 +61,6 @@ namespace BradeDorPluginDLL {
 				client = new TcpClient();
 				client.Connect("127.0.0.1", 23000);
 
-				t = Console.ReadLine();
-				
 				stream = client.GetStream();
 				
                 /* Encoding our string is necessary so we can transmit the 
@@ -83,10 +81,14 @@ namespace BradeDorPluginDLL {
 
 				sb = new StringBuilder();
 
+				// The server closes the connection after its reply, which may come in several
+				// reads; the decoder keeps a character split between two of them whole.
+				Decoder decoder = encoding.GetDecoder();
+				char[] chars = new char[encoding.GetMaxCharCount(buffer.Length)];
 				do {
 					     buffer_len = stream.Read(buffer, 0, buffer.Length);
-					     sb.Append(encoding.GetString(buffer, 0, buffer_len));
-				} while (stream.DataAvailable);
+					     sb.Append(chars, 0, decoder.GetChars(buffer, 0, buffer_len, chars, 0));
+				} while (buffer_len > 0);
 				
 				t = sb.ToString();
 				
@@ -100,6 +102,8 @@ namespace BradeDorPluginDLL {
 			}
 
 			catch {
+				if (client != null)
+					client.Close();
 				return (string)null;
 			}
 		}
