@@ -93,6 +93,8 @@ namespace ValteLio.Tests
 		[InlineData ("not-an-email", "secret123", "You have entered an invalid email")]
 		[InlineData ("reader@example.com", "", "You need to enter a password")]
 		[InlineData ("reader@example.com", "wrongpass", "Invalid Email / Password")]
+		// A well-formed address with '+' and a long top-level domain is asked of the server.
+		[InlineData ("reader+refs@example.school", "secret123", "Invalid Email / Password")]
 		public void LoginRefusesBadInput (string email, string password, string message)
 		{
 			login (email, password);
@@ -171,6 +173,20 @@ namespace ValteLio.Tests
 			Gui.Get<Button> (masterControl, "btnLogout").Click ();
 			Gui.Until (() => loginControl.Visible && !masterControl.Visible);
 			Assert.Equal (0, itemCount);
+
+			// The preview is plain text: characters stand as they are.
+			login ("student@example.com", "campus42");
+			Gui.Until (() => masterControl.Visible && itemCount == 1);
+			select (0);
+			Assert.StartsWith ("Master's Thesis", preview.Buffer.Text.Trim ());
+			Gui.Get<Button> (masterControl, "btnLogout").Click ();
+			Gui.Until (() => loginControl.Visible);
+
+			// A login that fails on the way doesn't reuse the earlier login's success.
+			Settings.Default.URI_LOGINHANDLER = "unreachable";
+			login ("reader@example.com", "secret123");
+			Gui.Until (() => Gui.Get<Label> (loginControl, "lblStatus").Text == "Invalid Email / Password");
+			Assert.False (masterControl.Visible);
 		}
 
 		[Fact]

@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using Gtk;
 using ValteLio.Controls;
+using VelvoLiaLibs.Classes;
+using VelvoLiaLibs.Enums;
 using Xunit;
 using Settings = ValteLio.Properties.Settings;
 
@@ -31,6 +36,9 @@ namespace ValteLio.Tests
 			CitationStyleControl dialog = null;
 			Gui.Until (() => (dialog = Gui.Window<CitationStyleControl> ()) != null);
 			TreeView tree = Gui.Get<TreeView> (dialog, "treeStyles");
+			// A click on the "Loading ..." row while the styles load does nothing.
+			if (!(tree.Model is TreeModelFilter))
+				tree.SetCursor (new TreePath ("0"), null, false);
 			Gui.Until (() => tree.Model is TreeModelFilter);
 			return dialog;
 		}
@@ -147,10 +155,27 @@ namespace ValteLio.Tests
 			Gui.Until (() => previewText.Text.Contains ("References"));
 			Assert.StartsWith ("Familial clustering (Roguskie, 2005; Rezi & Allam, 1995; Ramakrishna et al., 2005) of a disease", previewText.Text);
 
+			// Another style chosen while one still loads, from a server that doesn't answer, is
+			// taken at once; the newest choice is the one previewed.
+			User user = Gui.Get<User> (preview, "currentUser");
+			string server = user.ServerAddress;
+			TcpListener silent = new TcpListener (IPAddress.Loopback, 0);
+			silent.Start ();
+			user.ServerAddress = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
+			Stopwatch watch = Stopwatch.StartNew ();
+			preview.LoadStyle (StyleOwner.OFFICIAL, "Harvard");
+			preview.LoadStyle (StyleOwner.OFFICIAL, "Vancouver");
+			Assert.InRange (watch.ElapsedMilliseconds, 0, 5000);
+			user.ServerAddress = server;
+			preview.LoadStyle (StyleOwner.OFFICIAL, "APA (6th edition)");
+			silent.Stop ();
+			Gui.Until (() => Gui.Get<Button> (preview, "btnEdit").Sensitive && previewText.Text.Contains ("References"));
+			Assert.StartsWith ("Familial clustering (Roguskie, 2005;", previewText.Text);
+
 			Gui.Get<Button> (preview, "btnEdit").Click ();
 			Gui.Until (() => Gui.Window<AlertDialog> () != null);
 			Gui.Get<Button> (Gui.Window<AlertDialog> (), "buttonOk").Click ();
-			Gui.Until (() => standIn.Opened (standIn.Url + "styleeditor?auth=a5f0c3e1b2d94c7e8f6a1b0c9d8e7f65&owner=-1&style=APA (6th edition)"));
+			Gui.Until (() => standIn.Opened (standIn.Url + "styleeditor?auth=a5f0c3e1b2d94c7e8f6a1b0c9d8e7f65&owner=-1&style=APA+(6th+edition)"));
 			Assert.Equal ("{\"Result\":\"Cancelled\"}", answer (reply));
 		}
 

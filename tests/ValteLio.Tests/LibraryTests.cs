@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Pipes;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using BradeDorPluginDLL;
 using CitationEngine.CitationGenerator;
@@ -146,16 +149,26 @@ namespace ValteLio.Tests
 					byte[] buffer = new byte [4096];
 					NetworkStream stream = client.GetStream ();
 					received = Encoding.UTF8.GetString (buffer, 0, stream.Read (buffer, 0, buffer.Length));
+					// The reply comes in two parts, the second a moment later.
 					byte[] reply = Encoding.UTF8.GetBytes ("{\"Result\":\"ünïcode\"}");
-					stream.Write (reply, 0, reply.Length);
+					stream.Write (reply, 0, 6);
+					Thread.Sleep (300);
+					stream.Write (reply, 6, reply.Length - 6);
 				}
 			});
 			server.Start ();
+			TextReader console = Console.In;
+			// A host with a console whose input nobody types.
+			AnonymousPipeServerStream input = new AnonymousPipeServerStream (PipeDirection.In);
+			Console.SetIn (new StreamReader (input));
 			try {
-				Assert.Equal ("{\"Result\":\"ünïcode\"}", new BradeDorPlugin ().Connect ("{\"command\":\"ShowWarning\",\"args\":\"Größe\"}"));
+				Task<string> connect = Task.Run (() => new BradeDorPlugin ().Connect ("{\"command\":\"ShowWarning\",\"args\":\"Größe\"}"));
+				Assert.True (connect.Wait (10000));
+				Assert.Equal ("{\"Result\":\"ünïcode\"}", connect.Result);
 				server.Join ();
 				Assert.Equal ("{\"command\":\"ShowWarning\",\"args\":\"Größe\"}", received);
 			} finally {
+				Console.SetIn (console);
 				listener.Stop ();
 			}
 		}

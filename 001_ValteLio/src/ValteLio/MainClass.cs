@@ -220,7 +220,7 @@ namespace ValteLio
 			window.Visible = !window.Visible;
 			if (window.Visible) {
 				window.Deiconify ();
-				window.RelocateWindow (Orientation.Horizontal);
+				window.RelocateWindow (window.currOrientation);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace ValteLio
 				window.Present ();
 				if (!window.IsActive) window.Activate ();
 				window.SetFlag (WidgetFlags.Realized);
-				if (isWindowOpened) window.RelocateWindow (Orientation.Horizontal);
+				if (isWindowOpened) window.RelocateWindow (window.currOrientation);
 			} catch {
 			}
 	

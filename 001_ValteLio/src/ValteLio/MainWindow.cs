@@ -44,7 +44,7 @@ namespace ValteLio
 		private int iPosYHor;
 		private int iPosXVer;
 		private int iPosYVer;
-		private Orientation currOrientation;
+		internal Orientation currOrientation;
 
 		private bool isUsingMasterControl = false;
 
@@ -292,6 +292,7 @@ namespace ValteLio
 					process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 					process.Start ();
 					process.WaitForExit ();
+					process.Dispose ();
 
 					startInfo = new ProcessStartInfo ();
 					startInfo.FileName = assemblerFile;
@@ -304,6 +305,7 @@ namespace ValteLio
 					process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 					process.Start ();
 					process.WaitForExit ();
+					process.Dispose ();
 
 					//copy the Word startup template
 					string dotFile = "./files/plugins/microsoftword/BradeDorPlugin.dot";
@@ -717,7 +719,7 @@ namespace ValteLio
 				// window's own visibility.
 				masterControl.bIsWindowVisible = this.Visible = !this.Visible;
 				if (this.Visible) {
-					RelocateWindow(Orientation.Horizontal);
+					RelocateWindow(currOrientation);
 					Activate ();
 				}
 			}

@@ -162,8 +162,11 @@ namespace ValteLio
 
                 // Add into node
                 TemplateListStore = new Gtk.TreeStore(typeof(string));
-                treeTemplates.Selection.Mode = (SelectionMode.Single);
-                treeTemplates.Columns[0].Cells[0].Xalign = 0f;
+                Gtk.Application.Invoke(delegate
+                {
+                    treeTemplates.Selection.Mode = (SelectionMode.Single);
+                    treeTemplates.Columns[0].Cells[0].Xalign = 0f;
+                });
                 iterTemplate = new Gtk.TreeIter[arrInstituitonName.Count];
 
                 for (int i = 0; i < arrInstituitonName.Count; i++)
@@ -235,6 +238,8 @@ namespace ValteLio
 
                     
                 }
+                else
+                    return;
                 buttonOk.Sensitive = false;
 
                 if (e == null || sender == null)
@@ -460,6 +465,9 @@ namespace ValteLio
         {
             try
             {
+                // A failed or cancelled download leaves no complete file to open.
+                if (((AsyncCompletedEventArgs)e).Error != null || ((AsyncCompletedEventArgs)e).Cancelled)
+                    return;
                 Gtk.Application.Invoke(delegate
                 {
                     BackgroundWorker bgOpenDoc = new BackgroundWorker();

@@ -52,7 +52,7 @@ namespace OsxIntegration.Framework
         OpenApplication = 1868656752,
         ReopenApplication = 1918988400,
         OpenDocuments = 1868853091,
-        PrintDocuments = 188563030,
+        PrintDocuments = 1885630307,
         OpenContents = 1868787566,
         QuitApplication = 1903520116, 
         ShowPreferences = 1886545254, 

@@ -72,7 +72,7 @@ namespace ValteLio.Classes
 			_sampleAuthor.LastName = "Kennedy";
 			_sampleAuthor.ForeName = "J";
 			_sampleAuthor.Initials = "J";
-			_sampleAuthor.DisplayName = "Singer, Adam J";
+			_sampleAuthor.DisplayName = "Kennedy, J";
 			// Each row object is added once and the variable is then pointed at a new
 			// NameMasterRow, so no two entries share an instance.
 			_sampleData.Authors.Add (_sampleAuthor);

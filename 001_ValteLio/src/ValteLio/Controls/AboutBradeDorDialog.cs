@@ -136,7 +136,7 @@ namespace ValteLio.Controls {
             // needs the string here changed too. The same applies to the "Icon_..." names below,
             // which must match the resources' logical names.
             this.Icon = Gdk.Pixbuf.LoadFromResource("ValteLio.Resources.Images.32pro.png");
-            this.TypeHint = Gdk.WindowTypeHint.Menu;
+            this.TypeHint = Gdk.WindowTypeHint.Dialog;
             this.WindowPosition = Gtk.WindowPosition.CenterAlways;
             this.Modal = true;
             this.Resizable = false;

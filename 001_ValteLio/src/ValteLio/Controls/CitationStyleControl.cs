@@ -284,9 +284,12 @@ namespace ValteLio.Controls
                 }
 
                 
-                // The list becomes selectable only after the real rows are built.
-                this.treeStyles.Selection.Mode = SelectionMode.Single;
-                this.treeStyles.Columns[0].Cells[1].Xalign = 0;
+                // The list becomes selectable only after the real rows are built, on the GTK thread.
+                Application.Invoke(delegate
+                {
+                    this.treeStyles.Selection.Mode = SelectionMode.Single;
+                    this.treeStyles.Columns[0].Cells[1].Xalign = 0;
+                });
 
             }
             catch
@@ -312,9 +315,13 @@ namespace ValteLio.Controls
                     // They match only while every row is visible, which holds while the
                     // placeholder text disables filtering. The "Other official" group is left
                     // collapsed.
-                    treeStyles.ExpandRow(this.filterListStyles.Model.GetPath(this.iterGroupFav), true);
-                    treeStyles.ExpandRow(this.filterListStyles.Model.GetPath(this.iterGroupUser), true);
-                    treeStyles.ExpandRow(this.filterListStyles.Model.GetPath(this.iterGroupCommon), true);
+                    // A group that has no styles has no row, and its iterator stays unset.
+                    if (this.styleListStore.IterIsValid(this.iterGroupFav))
+                        treeStyles.ExpandRow(this.filterListStyles.Model.GetPath(this.iterGroupFav), true);
+                    if (this.styleListStore.IterIsValid(this.iterGroupUser))
+                        treeStyles.ExpandRow(this.filterListStyles.Model.GetPath(this.iterGroupUser), true);
+                    if (this.styleListStore.IterIsValid(this.iterGroupCommon))
+                        treeStyles.ExpandRow(this.filterListStyles.Model.GetPath(this.iterGroupCommon), true);
                     if (isFavSet) //select the first in fav
                         treeStyles.Selection.SelectPath(this.filterListStyles.Model.GetPath(this.iterFirstFavStyle));
                     else
@@ -350,7 +357,7 @@ namespace ValteLio.Controls
         }
         private String prepareStyleMarkUp(String strTitle)
         {
-            return "<span foreground=\"#333333\">" + strTitle + "</span>";
+            return "<span foreground=\"#333333\">" + GLib.Markup.EscapeText(strTitle) + "</span>";
         }
         private Boolean checkStyleAccess(String strStyleName)
         {
@@ -450,7 +457,7 @@ namespace ValteLio.Controls
         {
             // Debounce pause. A worker cancelled during this second does nothing.
             Thread.Sleep(1000);
-            if (this.bgFilterStyles.CancellationPending) return;
+            if (((BackgroundWorker)sender).CancellationPending) return;
 
             Application.Invoke(delegate
             {
@@ -565,6 +572,8 @@ namespace ValteLio.Controls
             TreeModel model;
             TreeIter iter;
             TreePath[] treePaths = treeStyles.Selection.GetSelectedRows(out model);
+            // While the styles load, or with no row selected, there is nothing to preview.
+            if (treePaths.Length == 0 || filterListStyles == null) return;
             filterListStyles.GetIter(out iter, treePaths[0]);
             String strTypeData = model.GetValue(iter, 2) == null ? "" : model.GetValue(iter, 2).ToString();
             String strStyleName = model.GetValue(iter, 3) == null ? "" : model.GetValue(iter, 3).ToString();

@@ -93,10 +93,10 @@ namespace ValteLio.Controls
 		/// </summary>
 		public void LoadStyle(StyleOwner owner, string strStyleName)
 		{
-			// Cancellation is requested until the previous worker is no longer busy, so only one
-			// load at a time writes this.style.
+			// A previous load still running is cancelled, not waited for: it then writes neither
+			// this.style nor the widgets.
 			if (this.bgLoadStyle != null) {
-				while (this.bgLoadStyle.IsBusy)
+				if (this.bgLoadStyle.IsBusy)
 					this.bgLoadStyle.CancelAsync();
 			}
 	
@@ -138,13 +138,13 @@ namespace ValteLio.Controls
 				JavaScriptSerializer jsSerializer = new JavaScriptSerializer ();
 				// Any failure from here on is swallowed by the outer catch. The UI update below is
 				// then skipped, so the loading label stays visible.
-				this.style = jsSerializer.Deserialize<CitationEngine.CitationGenerator.CitationStyle> (this.currentUser.LoadStyle (owner, strStyleName));
+				CitationEngine.CitationGenerator.CitationStyle style = jsSerializer.Deserialize<CitationEngine.CitationGenerator.CitationStyle> (this.currentUser.LoadStyle (owner, strStyleName));
 				// This is an exact name match. Only this style gets full journal names and the APA
 				// flag on journal articles.
-				if (this.style.Name == "APA (6th edition)")
+				if (style.Name == "APA (6th edition)")
 				{
-					this.style.Reference.ItemTypes ["JournalArticle"].Fields.JournalName.NameFormat = JournalNameFormat.UseFullName;
-					this.style.Reference.ItemTypes ["JournalArticle"].Fields.JournalName.IsAPA = true;
+					style.Reference.ItemTypes ["JournalArticle"].Fields.JournalName.NameFormat = JournalNameFormat.UseFullName;
+					style.Reference.ItemTypes ["JournalArticle"].Fields.JournalName.IsAPA = true;
 				}
 
 				if(owner == StyleOwner.Personal)
@@ -155,11 +155,12 @@ namespace ValteLio.Controls
 					this.bStyleAllowed = true;
 				
 				// This is checked after the slow load, so a load replaced by a newer LoadStyle
-				// call does not update the buttons.
-				if(this.bgLoadStyle.CancellationPending) {
+				// call does not update the style or the buttons.
+				if(((BackgroundWorker)sender).CancellationPending) {
 					e.Cancel = true;
 					return;
 				}
+				this.style = style;
 				
 				// Widget changes from the worker thread are marshalled onto the GTK thread.
 				Gtk.Application.Invoke(delegate {
@@ -186,8 +187,8 @@ namespace ValteLio.Controls
 			// BackgroundWorker runs this on a pool thread here: the preview is built on the GTK thread.
 			Gtk.Application.Invoke(delegate {
 				try {
-					// If a newer load has requested cancellation, the preview is not built.
-					if(this.bgLoadStyle.CancellationPending)
+					// If a newer load has replaced this one, the preview is not built.
+					if(sender != this.bgLoadStyle)
 						return;
 
 					// These three blocks fill the {0}, {1} and {2} placeholders, in order. The indexes
@@ -295,7 +296,7 @@ namespace ValteLio.Controls
 			string strURL = Properties.Settings.Default.URL_ROOTSERVER + string.Format(Properties.Settings.Default.URI_LOGINSTYLEEDITOR, 
 											                                this.currentUser.Authentication, 
 											                                this.owner == StyleOwner.Personal ? this.currentUser.UserID : -1,
-											                                this.style.Name);
+											                                System.Web.HttpUtility.UrlEncode(this.style.Name));
 
 			// The browser is launched on a worker thread and the form is closed at once, without
 			// waiting for it.

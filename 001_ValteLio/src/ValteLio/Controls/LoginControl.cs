@@ -348,6 +348,9 @@ namespace ValteLio.Controls
         private void initializeTCPServer()
         {
             try{
+                // A listener from an earlier click is stopped, so that this one can take the port.
+                if (tcpListener != null)
+                    tcpListener.Stop();
                 tcpListener = new TcpListener(IPAddress.Parse(ValteLio.Properties.Settings.Default.DEFAULT_SOCKET_IP),
                                                                 ValteLio.Properties.Settings.Default.LOGIN_SOCKET_PORT);
                                                                 
@@ -455,7 +458,7 @@ namespace ValteLio.Controls
 
                 string strPassword = inputPassword.Text;
 
-                if (!System.Text.RegularExpressions.Regex.Match(strEmail, @"^[a-zA-Z0-9\._\-]+@([a-zA-Z0-9\.\-]+\.)+[a-zA-Z0-9\.\-]{1,4}$").Success)
+                if (!System.Text.RegularExpressions.Regex.Match(strEmail, @"^[a-zA-Z0-9\._\-\+]+@([a-zA-Z0-9\.\-]+\.)+[a-zA-Z0-9\.\-]+$").Success)
                 {
                     loginError("You have entered an invalid email");
                     inputEmail.GrabFocus();
@@ -492,6 +495,8 @@ namespace ValteLio.Controls
         //--------------------------------------------------------------------------------------------
         private void bgWorkerLogin_DoWork(object sender, DoWorkEventArgs e)
         {
+            // A request that fails leaves no result, not an earlier login's.
+            loginResult = null;
             try
             {
                 Dictionary<string, object> parameters = e.Argument as Dictionary<string, object>;
@@ -503,7 +508,7 @@ namespace ValteLio.Controls
 
                 string url = ValteLio.Properties.Settings.Default.URL_ROOTSERVER
                             + ValteLio.Properties.Settings.Default.URI_LOGINHANDLER
-                            + "?op=oauth&email=" + strEmail
+                            + "?op=oauth&email=" + System.Web.HttpUtility.UrlEncode(strEmail)
                             + "&password=" + System.Web.HttpUtility.UrlEncode(strPassword)
                             + "&from=" + VelvoLiaLibs.Enums.DeviceTypes.Desktop.ToString();
 
@@ -531,6 +536,10 @@ namespace ValteLio.Controls
                     
                     if (bAuthenticated)
                     {
+                        // Upgrade reloads the settings, so it comes before the new values are set.
+                        if (GlobalVars.OpertatingSystem != VelvoLiaLibs.Enums.OperatingSystem.MAC)
+                            ValteLio.Properties.Settings.Default.Upgrade();
+
                         if (chkRememberMe.Active)
                         {
                             ValteLio.Properties.Settings.Default.USER_REMEMBERME = true;
@@ -540,9 +549,6 @@ namespace ValteLio.Controls
                         }
                         else
                             ValteLio.Properties.Settings.Default.USER_REMEMBERME = false;
-
-                        if (GlobalVars.OpertatingSystem != VelvoLiaLibs.Enums.OperatingSystem.MAC)
-                            ValteLio.Properties.Settings.Default.Upgrade();
 
                         ValteLio.Properties.Settings.Default.Save();
                         LoginSucceedCreateUserEvent(loginResult);
@@ -561,6 +567,7 @@ namespace ValteLio.Controls
         //--------------------------------------------------------------------------------------------
         private void bgWorkerLoginAuth_DoWork(object sender, DoWorkEventArgs e)
         {
+            loginResult = null;
             try{
                 string url = ValteLio.Properties.Settings.Default.URL_ROOTSERVER
                             + ValteLio.Properties.Settings.Default.URI_LOGINHANDLER
@@ -659,6 +666,7 @@ namespace ValteLio.Controls
                         delegateInvokeLoginUI(tcpClient, stream, command);
                     }
                 }
+                tcpClient.Close();
             }
             catch{
             }
@@ -676,7 +684,9 @@ namespace ValteLio.Controls
                         break;
                 }
             }
-            catch{}
+            catch{
+                responseTCP("nothing");
+            }
         }
 
         //--------------------------------------------------------------------------------------------
@@ -695,12 +705,13 @@ namespace ValteLio.Controls
             string strEmail = parameters["Email"].ToString();
             string strPassword = parameters["Password"].ToString();
 
+            loginResult = null;
             try{
                 Dictionary<string, string> result = new Dictionary<string, string>();
 
                 string url = ValteLio.Properties.Settings.Default.URL_ROOTSERVER
                             + ValteLio.Properties.Settings.Default.URI_LOGINHANDLER
-                            + "?op=oauth&email=" + strEmail
+                            + "?op=oauth&email=" + System.Web.HttpUtility.UrlEncode(strEmail)
                             + "&password=" + System.Web.HttpUtility.UrlEncode(strPassword)
                             + "&from=" + VelvoLiaLibs.Enums.DeviceTypes.Desktop.ToString();
 
@@ -720,10 +731,11 @@ namespace ValteLio.Controls
             if (bAuthenticated){
                 DestroyTcpComm();
 
-                LoginSucceedCreateUserEvent(loginResult);
+                Dictionary<string, string> succeeded = loginResult;
+                Application.Invoke(delegate { LoginSucceedCreateUserEvent(succeeded); });
             }
             else{
-                loginError("You didn't register by 3rdParty.");
+                Application.Invoke(delegate { loginError("You didn't register by 3rdParty."); });
                 if (strFrom.Equals("type=facebook")){
                     CommonTools.ExecuteApplication("http://m.facebook.com");
                 }

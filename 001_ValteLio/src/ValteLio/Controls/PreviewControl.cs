@@ -44,20 +44,20 @@ namespace ValteLio.Controls
 			buffer.Clear ();
 			TextIter _iter = buffer.StartIter;
 			// The tag names must match the ones added to the TagTable in the constructor.
-			buffer.InsertWithTagsByName (ref _iter, SecurityElement.Escape (prepareBibliography (item)) + "\n", "smaller", "blur");
-			buffer.InsertWithTagsByName (ref _iter, SecurityElement.Escape (prepareTitle (item)) + "\n", "bigger", "bold");
-			buffer.InsertWithTagsByName (ref _iter, SecurityElement.Escape (CommonTools.GetAuthorsString (item.Authors, false)) + "\n", "smaller", "blur");
+			buffer.InsertWithTagsByName (ref _iter, prepareBibliography (item) + "\n", "smaller", "blur");
+			buffer.InsertWithTagsByName (ref _iter, prepareTitle (item) + "\n", "bigger", "bold");
+			buffer.InsertWithTagsByName (ref _iter, CommonTools.GetAuthorsString (item.Authors, false) + "\n", "smaller", "blur");
 
 			string _notes = prepareNotes (item.Notes);
 			if (_notes.Length > 0 && _notes != "")
-				buffer.InsertWithTagsByName (ref _iter, SecurityElement.Escape (_notes) + "\n", "note");
+				buffer.InsertWithTagsByName (ref _iter, _notes + "\n", "note");
 
 			string _abstract = prepareAbstract (item.Abstract);
 			if (_abstract != "" && _abstract.Length != 0) {
 				// The heading appears only when text remains after tags and whitespace are
 				// stripped.
 				buffer.InsertWithTagsByName (ref _iter, "Abstract\n", "bigger", "bold");
-				buffer.InsertWithTagsByName (ref _iter, SecurityElement.Escape (_abstract), "normal");
+				buffer.InsertWithTagsByName (ref _iter, _abstract, "normal");
 			}
 		}
 		
