@@ -461,12 +461,12 @@ namespace ValteLio
         }
 
         private void fileCompletedHandler
-            (object sender, EventArgs e)
+            (object sender, AsyncCompletedEventArgs e)
         {
             try
             {
                 // A failed or cancelled download leaves no complete file to open.
-                if (((AsyncCompletedEventArgs)e).Error != null || ((AsyncCompletedEventArgs)e).Cancelled)
+                if (e.Error != null || e.Cancelled)
                     return;
                 Gtk.Application.Invoke(delegate
                 {

@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using System.Security;
 using Gtk;
 using Gdk;
 using Pango;
