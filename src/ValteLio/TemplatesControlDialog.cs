@@ -559,7 +559,7 @@ namespace ValteLio
             this.buttonCancel.UseStock = true;
             this.buttonCancel.UseUnderline = true;
             this.buttonCancel.Label = "gtk-cancel";
-            this.AddActionWidget(this.buttonCancel, -6);
+            this.AddActionWidget(this.buttonCancel, Gtk.ResponseType.Cancel);
             Gtk.ButtonBox.ButtonBoxChild cancelChild = (Gtk.ButtonBox.ButtonBoxChild)actionArea[this.buttonCancel];
             cancelChild.Expand = false;
             cancelChild.Fill = false;

@@ -36,7 +36,7 @@ namespace ValteLio.Controls
 			this.buttonOk.Name = "buttonOk";
 			this.buttonOk.UseStock = true;
 			this.buttonOk.Label = "gtk-ok";
-			this.AddActionWidget (this.buttonOk, -5);
+			this.AddActionWidget (this.buttonOk, Gtk.ResponseType.Ok);
 			if (this.Child != null) {
 				this.Child.ShowAll ();
 			}

@@ -146,9 +146,8 @@ namespace ValteLio.Controls
             this.buttonOk.UseStock = true;
             this.buttonOk.UseUnderline = true;
             this.buttonOk.Label = "gtk-ok";
-            // -5 is Gtk.ResponseType.Ok. The Clicked handler attached in the constructor does the
-            // actual closing.
-            this.AddActionWidget (this.buttonOk, -5);
+            // The Clicked handler attached in the constructor does the actual closing.
+            this.AddActionWidget (this.buttonOk, Gtk.ResponseType.Ok);
             Gtk.ButtonBox.ButtonBoxChild w14 = ((Gtk.ButtonBox.ButtonBoxChild)(w13 [this.buttonOk]));
             w14.Expand = false;
             w14.Fill = false;

@@ -702,8 +702,7 @@ namespace ValteLio.Controls
             this.buttonCancel.UseStock = true;
             this.buttonCancel.UseUnderline = true;
             this.buttonCancel.Label = "gtk-cancel";
-            // -6 is GTK's Cancel response id.
-            this.AddActionWidget(this.buttonCancel, -6);
+            this.AddActionWidget(this.buttonCancel, Gtk.ResponseType.Cancel);
             ButtonBox.ButtonBoxChild childButtonCancel = (ButtonBox.ButtonBoxChild)actionArea[this.buttonCancel];
             childButtonCancel.Expand = false;
             childButtonCancel.Fill = false;
@@ -715,8 +714,7 @@ namespace ValteLio.Controls
             this.buttonOk.UseStock = true;
             this.buttonOk.UseUnderline = true;
             this.buttonOk.Label = "gtk-ok";
-            // -5 is GTK's Ok response id.
-            this.AddActionWidget(this.buttonOk, -5);
+            this.AddActionWidget(this.buttonOk, Gtk.ResponseType.Ok);
             ButtonBox.ButtonBoxChild childButtonOk = (ButtonBox.ButtonBoxChild)actionArea[this.buttonOk];
             childButtonOk.Position = 1;
             childButtonOk.Expand = false;

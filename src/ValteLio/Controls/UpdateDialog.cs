@@ -66,7 +66,7 @@ namespace ValteLio.Controls
             this.buttonCancel.UseUnderline = true;
             this.buttonCancel.Label = "gtk-cancel";
             // -6 is Gtk.ResponseType.Cancel, and the -5 below is Ok.
-            this.AddActionWidget (this.buttonCancel, -6);
+            this.AddActionWidget (this.buttonCancel, Gtk.ResponseType.Cancel);
             Gtk.ButtonBox.ButtonBoxChild w4 = ((Gtk.ButtonBox.ButtonBoxChild)(w3 [this.buttonCancel]));
             w4.Expand = false;
             w4.Fill = false;
@@ -78,7 +78,7 @@ namespace ValteLio.Controls
             this.buttonOk.UseStock = true;
             this.buttonOk.UseUnderline = true;
             this.buttonOk.Label = "gtk-ok";
-            this.AddActionWidget (this.buttonOk, -5);
+            this.AddActionWidget (this.buttonOk, Gtk.ResponseType.Ok);
             Gtk.ButtonBox.ButtonBoxChild w5 = ((Gtk.ButtonBox.ButtonBoxChild)(w3 [this.buttonOk]));
             w5.Position = 1;
             w5.Expand = false;
