@@ -24,7 +24,7 @@ namespace BradeDorPluginDLL {
 				 * 
 				 * byte[] buffer - we'll use this as our temporary data buffer.
 				 * int buffer_len - the number of bytes read into the buffer.
-				 * string t - temporary string used to shuttle data around
+				 * string reply - the reply read from the stream, returned to the caller.
 
 				 * NetworkStream stream - our TCP stream.
 
@@ -32,8 +32,7 @@ namespace BradeDorPluginDLL {
 											to use ASCII because most URLs are 
 											going to be unicode in most countries.
 
-				 * byte[] F - used to store the result of encoding the arguments.
-				 * byte[] ret_ptr - the encoded bytes that are written to the stream.
+				 * byte[] bytes - the encoded arguments that are written to the stream.
 				 
 				 * TcpClient client - the TCP client that we'll use to establish and
 										manage our TCP connection.
@@ -42,13 +41,12 @@ namespace BradeDorPluginDLL {
 				*/
 				byte[] buffer = new byte[4096];
 				int buffer_len = 0;
-				string t = string.Empty;
+				string reply = string.Empty;
 				
 				NetworkStream stream;
 				UTF8Encoding encoding;
 				
-				byte[] F;
-				byte[] ret_ptr;
+				byte[] bytes;
 
 				TcpClient client = null;
 
@@ -67,11 +65,9 @@ namespace BradeDorPluginDLL {
                 passed-in string (the ID) over the stream object in a usable format.*/
 
                 encoding = new UTF8Encoding(); // ASCII just won't work for Japanese, Korean, etc.
-                F = encoding.GetBytes(arguments);
-				
-				ret_ptr = F;
+                bytes = encoding.GetBytes(arguments);
 
-				stream.Write(ret_ptr, 0, ret_ptr.Length);
+				stream.Write(bytes, 0, bytes.Length);
 				
 				
 				// The data is then flushed so that it is sent in its entirety.
@@ -90,7 +86,7 @@ namespace BradeDorPluginDLL {
 					     sb.Append(chars, 0, decoder.GetChars(buffer, 0, buffer_len, chars, 0));
 				} while (buffer_len > 0);
 				
-				t = sb.ToString();
+				reply = sb.ToString();
 				
 				
 				// we close the client connection.
@@ -98,13 +94,13 @@ namespace BradeDorPluginDLL {
 
 				
 				// and return the character string to the program.
-				return t;
+				return reply;
 			}
 
 			catch {
 				if (client != null)
 					client.Close();
-				return (string)null;
+				return null;
 			}
 		}
 

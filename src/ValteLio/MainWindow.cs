@@ -458,8 +458,8 @@ namespace ValteLio
 		private void showLogin(){
 			try{
 				Application.Invoke (delegate {
-					((VBox)this.vBox).Children[1].Visible = true;
-					((VBox)this.vBox).Children[2].Visible = false;
+					this.vBox.Children[1].Visible = true;
+					this.vBox.Children[2].Visible = false;
 					// showLogin subscribes showMaster and showMaster unsubscribes it. This keeps
 					// at most one subscription per login and logout cycle. Without the removal,
 					// showMaster would run once more after every logout.
@@ -485,8 +485,8 @@ namespace ValteLio
 
 					loginControl.LoginSucceedCreateUserEvent -= showMaster;
 
-					((VBox)this.vBox).Children[1].Visible = false;
-					((VBox)this.vBox).Children[2].Visible = true;
+					this.vBox.Children[1].Visible = false;
+					this.vBox.Children[2].Visible = true;
 
 					int iWidth = 0, iHeight = 0;
 

@@ -42,8 +42,8 @@ namespace ValteLio
         {
             this.Build();
 
-            initializeTreeTemplate(); // Initialize Set-CM-D
-            initializeTemplateStyles(); // Initialize Set-P
+            initializeTreeTemplate();
+            initializeTemplateStyles();
             initializeTemplatePicture(); // Templates Picture
             initializePreViewTable(); // Initialize Preview Table
 
@@ -60,7 +60,7 @@ namespace ValteLio
                 treeTemplates.EnableGridLines = TreeViewGridLines.Vertical;
                 this.treeTemplates.ModifyBase(StateType.Selected, new Gdk.Color(184, 222, 184));
                 treeTemplates.HeadersVisible = false;
-                treeTemplates.Selection.Mode = (SelectionMode.None);
+                treeTemplates.Selection.Mode = SelectionMode.None;
                 treeTemplates.ShowExpanders = true;
 
                 TreeViewColumn column = new Gtk.TreeViewColumn();
@@ -158,13 +158,12 @@ namespace ValteLio
                 string json = System.Text.Encoding.UTF8.GetString(result);
                 arrInstituitonName =
                             JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
-                json = null;
 
                 // Add into node
                 TemplateListStore = new Gtk.TreeStore(typeof(string));
                 Gtk.Application.Invoke(delegate
                 {
-                    treeTemplates.Selection.Mode = (SelectionMode.Single);
+                    treeTemplates.Selection.Mode = SelectionMode.Single;
                     treeTemplates.Columns[0].Cells[0].Xalign = 0f;
                 });
                 iterTemplate = new Gtk.TreeIter[arrInstituitonName.Count];
@@ -173,12 +172,12 @@ namespace ValteLio
                 {
                     var resultCatalog = wc.DownloadData(
                         Properties.Settings.Default.URL_TEMPLATE + 
-                        arrInstituitonName[(i + 1).ToString()].ToString() + 
+                        arrInstituitonName[(i + 1).ToString()] + 
                         "/" + "allclass");
                     string jsonCatalog = System.Text.Encoding.UTF8.GetString(resultCatalog);
                     
                     iterTemplate[i] = TemplateListStore.AppendValues(
-                        arrInstituitonName[(i + 1).ToString()].ToString());
+                        arrInstituitonName[(i + 1).ToString()]);
 
                     arrCatalogName = 
                         JsonConvert.DeserializeObject<Dictionary<string, string>>(jsonCatalog);
@@ -186,7 +185,7 @@ namespace ValteLio
                     for (int j = 0; j < arrCatalogName.Count; j++)
                     {
                         TemplateListStore.AppendValues(iterTemplate[i],
-                                arrCatalogName[(j + 1).ToString()].ToString());
+                                arrCatalogName[(j + 1).ToString()]);
                     }
                 }
             }
@@ -220,7 +219,7 @@ namespace ValteLio
                 if (selection.GetSelected(out model, out iterSelected))
                 {
                     Gtk.TreePath[] selectedPath = selection.GetSelectedRows();
-                    strCatalogName = model.GetValue(iterSelected, 0).ToString().ToString();
+                    strCatalogName = model.GetValue(iterSelected, 0).ToString();
                     Console.WriteLine("strCatalogName:" + model.GetValue(iterSelected, 0).ToString());
 
                     if (model.IterParent(out iterParent, iterSelected))
@@ -298,11 +297,11 @@ namespace ValteLio
                                              strInstituitonName + "/" +
                                              strCatalogName + "/" +
                                              "png/" +
-                                             arrTemplateName[(i + 1).ToString()].ToString().Split('.')[0]; // file name without ext
+                                             arrTemplateName[(i + 1).ToString()].Split('.')[0]; // file name without ext
                         string strLocalPath = Environment.GetFolderPath(
                                                 Environment.SpecialFolder.Personal) + 
                                               Properties.Settings.Default.DEFAULT_TEMPLATES_FOLDER + 
-                                              Regex.Replace(arrTemplateName[(i + 1).ToString()].ToString(),
+                                              Regex.Replace(arrTemplateName[(i + 1).ToString()],
                                                 "dotx", "png");
                         if (!IsInsideFolder(Environment.GetFolderPath(
                                                 Environment.SpecialFolder.Personal) +
@@ -323,19 +322,19 @@ namespace ValteLio
                    
                         Widget lbImgLabel = LoadImgFromPath(
                                              strLocalPath,
-                                             Regex.Replace(arrTemplateName[(i + 1).ToString()].ToString(),
+                                             Regex.Replace(arrTemplateName[(i + 1).ToString()],
                                              ".dotx",
                                              ""));
 
                         btnForm[i].Add(lbImgLabel);
                         // Template show name
-                        btnForm[i].TooltipText = (arrTemplateName[(i + 1).ToString()].ToString());
+                        btnForm[i].TooltipText = arrTemplateName[(i + 1).ToString()];
                         fixData[i].Put(btnForm[i], 30, 20);
                         btnForm[i].Clicked += TemplateForm_Click;
 
                         tbPreviewTemplate.Attach(fixData[i],
-                            (uint)i % 3, (uint)i % 3 + 1,
-                            (uint)i / 3, (uint)i / 3 + 1);
+                            i % 3, i % 3 + 1,
+                            i / 3, i / 3 + 1);
 
                     }
 
@@ -414,7 +413,7 @@ namespace ValteLio
                                          strInstituitonName + "/" +
                                          strCatalogName + "/" +
                                          strFileExt + "/" +
-                                         strTemplateName.ToString().Split('.')[0]; // file name without ext
+                                         strTemplateName.Split('.')[0]; // file name without ext
                     WebClient wc = new WebClient();
                     strLocalPhysicalPath = Environment.GetFolderPath(
                                             Environment.SpecialFolder.Personal) + 

@@ -56,7 +56,7 @@ namespace ValteLio.Controls
 			Pango.FontDescription fd = new Pango.FontDescription ();
 			fd.Weight = Pango.Weight.Bold;
 			this.lblStyleName.ModifyFont (fd);
-			this.eventBoxPreview.ModifyBg (StateType.Normal, new Gdk.Color ((byte)255, (byte)255,  (byte)255));
+			this.eventBoxPreview.ModifyBg (StateType.Normal, new Gdk.Color (255, 255, 255));
 		}
 
 		private void initializeDatabase ()

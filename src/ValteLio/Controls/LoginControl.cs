@@ -501,8 +501,6 @@ namespace ValteLio.Controls
             {
                 Dictionary<string, object> parameters = e.Argument as Dictionary<string, object>;
 
-                Dictionary<string, string> result = new Dictionary<string, string>();
-
                 string strEmail = parameters["Email"].ToString();
                 string strPassword = parameters["Password"].ToString();
 
@@ -516,8 +514,7 @@ namespace ValteLio.Controls
                 String content = request.GetResponse();
 
                 System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                result = serializer.Deserialize<Dictionary<string, string>>(Regex.Replace(content, @"^\(|\)$", ""));
-                loginResult = result;
+                loginResult = serializer.Deserialize<Dictionary<string, string>>(Regex.Replace(content, @"^\(|\)$", ""));
             }
             catch(Exception ex)
             {
@@ -577,10 +574,7 @@ namespace ValteLio.Controls
                 string res = request.GetResponse();
 
                 System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                
-                Dictionary<string, string> result = new Dictionary<string, string>();
-                result = serializer.Deserialize<Dictionary<string, string>>(Regex.Replace(res, @"^\(|\)$", ""));
-                loginResult = result;
+                loginResult = serializer.Deserialize<Dictionary<string, string>>(Regex.Replace(res, @"^\(|\)$", ""));
             }
             catch{
             }
@@ -694,21 +688,15 @@ namespace ValteLio.Controls
             bool bAuthenticated = false;
             string strURL = arg.ToString();
 
-            Dictionary<string, string> parameters = new Dictionary<string, string>();
             string[] arrstrType = Regex.Split(strURL, @"citeidentity=");
             string[] arrstrType2 = Regex.Split(arrstrType[1], @"&");
             string strCiteDetail = desDecryptBase64(arrstrType2[0]);
-            parameters["Email"] = strCiteDetail.Split('|')[0];
-            parameters["Password"] = strCiteDetail.Split('|')[1];
+            string strEmail = strCiteDetail.Split('|')[0];
+            string strPassword = strCiteDetail.Split('|')[1];
             string strFrom = arrstrType2[1];
-
-            string strEmail = parameters["Email"].ToString();
-            string strPassword = parameters["Password"].ToString();
 
             loginResult = null;
             try{
-                Dictionary<string, string> result = new Dictionary<string, string>();
-
                 string url = ValteLio.Properties.Settings.Default.URL_ROOTSERVER
                             + ValteLio.Properties.Settings.Default.URI_LOGINHANDLER
                             + "?op=oauth&email=" + System.Web.HttpUtility.UrlEncode(strEmail)
@@ -719,8 +707,7 @@ namespace ValteLio.Controls
                 String content = request.GetResponse();
 
                 System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                result = serializer.Deserialize<Dictionary<string, string>>(Regex.Replace(content, @"^\(|\)$", ""));
-                loginResult = result;
+                loginResult = serializer.Deserialize<Dictionary<string, string>>(Regex.Replace(content, @"^\(|\)$", ""));
             }
             catch{
             }

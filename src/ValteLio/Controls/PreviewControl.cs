@@ -150,8 +150,7 @@ namespace ValteLio.Controls
 			// Removes markup tags and any trailing run of two-character backslash-n sequences, not
 			// real newline characters. For example, "a <b>b</b>" followed by two such sequences
 			// becomes "a b".
-			string _result = Regex.Replace(_notes, @"<.*?>|(\\n)*$","");
-			return _result;
+			return Regex.Replace(_notes, @"<.*?>|(\\n)*$","");
 		}
 		
 		private string prepareTitle(ItemMasterRow currentItem)
